@@ -272,7 +272,7 @@ public class FbUtil
 		if(!FB.IsLoggedIn) {
 			// Try auto login first.
 			autoLoadPermissions = true;
-			Login();
+			Login(autoLoadInfo, autoLoadScore, autoLoadLeaderBoard, autoLoadAchievements, autoLoadPermissions);
 		}else {
 			if(callback == null)
 			{
@@ -331,8 +331,8 @@ public class FbUtil
 		Debug.Log(" PlayerInfo = "+result.Text);
 		JSONClass dict = JSON.Parse(result.Text).AsObject;
 		PlayerInfo info = new PlayerInfo(
-			dict["firstName"].Value,
-			dict["lastName"].Value,
+			dict["first_name"].Value,
+			dict["last_name"].Value,
 			dict["name"].Value,
 			dict["id"].Value,
 			dict["gender"].Value,
@@ -486,10 +486,9 @@ public class FbUtil
 	void PostAchievementCallBack(FBResult result)
 	{
 		PrintResult("PostAchievementCallBack",result);
-		// Success requires no error and a non-empty body. It is reported through the same
-		// PostScoreSuccess call as scores.
+		// Success requires no error and a non-empty body.
 		bool success = string.IsNullOrEmpty(result.Error) && !string.IsNullOrEmpty(result.Text);
-		gameController.PostScoreSuccess(success,getErrorCode(success,result.Error));
+		gameController.PostAchievementSuccess(success,getErrorCode(success,result.Error));
 	}
 	#endregion
 
@@ -500,7 +499,7 @@ public class FbUtil
 		if(!FB.IsLoggedIn) {
 			// Try auto login first.
 			autoLoadScore = true;
-			Login();
+			Login(autoLoadInfo, autoLoadScore, autoLoadLeaderBoard, autoLoadAchievements, autoLoadPermissions);
 		}else {
 			FB.API ("/me/scores/", HttpMethod.GET, GetScoreCallback);
 		}
@@ -511,7 +510,7 @@ public class FbUtil
 		if(!FB.IsLoggedIn) {
 			// Try auto login first.
 			autoLoadLeaderBoard= true;
-			Login();
+			Login(autoLoadInfo, autoLoadScore, autoLoadLeaderBoard, autoLoadAchievements, autoLoadPermissions);
 		}else {
 			FB.API ("/"+FB.AppId+"/scores/", HttpMethod.GET, GetFriendsScoreCallback);
 		}
@@ -600,7 +599,7 @@ public class FbUtil
 		if(!FB.IsLoggedIn) {
 			// Try auto login first.
 			autoLoadAchievements = true;
-			Login();
+			Login(autoLoadInfo, autoLoadScore, autoLoadLeaderBoard, autoLoadAchievements, autoLoadPermissions);
 		}else {
 			FB.API ("/me/achievements/", HttpMethod.GET, GetAchievementsCallback);
 		}

@@ -56,8 +56,19 @@ public class WelrinorButton : MonoBehaviour
 		AdjustWidth();
 	}
 
+	/// <summary>
+	/// Hands the touches on: one that begins is a press, one that ends a release.
+	/// </summary>
 	void Update()
 	{
+		for (int i = 0; i < Input.touchCount; i++)
+		{
+			Touch touch = Input.GetTouch(i);
+			if (touch.phase == TouchPhase.Began || touch.phase == TouchPhase.Ended)
+			{
+				SomeGuiElementPressed(touch.position, touch.phase == TouchPhase.Began);
+			}
+		}
 	}
 	#endregion
 
