@@ -1,0 +1,26 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+// The engine is global state: the tests run one at a time, each from a fresh scene.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Base of the tests: a fresh engine, fresh outside SDKs and the persistent singletons, as at the
+/// program's start.
+/// </summary>
+public abstract class SceneTest
+{
+    protected SceneTest()
+    {
+        Debug.isQuiet = true;
+        FB.Reset();
+        Chartboost.CBBinding.Reset();
+        Upsight.Reset();
+        UnityAds.Reset();
+        Everyplay.Reset();
+        LanguageManager.Reset();
+        EngineHost.Reset();
+        Scenes.Persistent();
+    }
+}
