@@ -10,10 +10,12 @@ public static class Everyplay
     /// <summary>Changing the device's support tells ReadyForRecording again.</summary>
     public static bool supported { get { return isSupported; } set { isSupported = value; ReadyChanged(); } }
     public static bool recordingSupported { get { return canRecord; } set { canRecord = value; ReadyChanged(); } }
-    public static bool faceCamSupported = true, faceCamPermission = true;
+    public static bool faceCamSupported = true;
     public static int recordingsMade;
 
-    static bool isSupported = true, canRecord = true, initialized, recording, paused, faceCamRunning;
+    static bool isSupported = true, canRecord = true, initialized, recording, paused;
+    // No caller starts a face-camera session, so none is ever running.
+    static bool faceCamRunning;
 
     /// <summary>The user shares a recording: the upload starts and completes. False if nothing
     /// has been recorded.</summary>
@@ -27,7 +29,7 @@ public static class Everyplay
 
     public static void Reset()
     {
-        isSupported = canRecord = faceCamSupported = faceCamPermission = true;
+        isSupported = canRecord = faceCamSupported = true;
         initialized = recording = paused = faceCamRunning = false;
         recordingsMade = 0;
         ReadyForRecording = FaceCamRecordingPermission = null;
@@ -84,15 +86,6 @@ public static class Everyplay
 
     public static bool FaceCamIsVideoRecordingSupported() => isSupported && faceCamSupported;
     public static bool FaceCamIsSessionRunning() => faceCamRunning;
-
-    /// <summary>Asks the user for the camera, then starts the session if allowed.</summary>
-    public static void FaceCamStartSession()
-    {
-        if (faceCamRunning || !FaceCamIsVideoRecordingSupported()) return;
-        FaceCamRecordingPermission?.Invoke(faceCamPermission);
-        faceCamRunning = faceCamPermission;
-        if (faceCamRunning) FaceCamSessionStarted?.Invoke();
-    }
 
     public static void FaceCamStopSession()
     {

@@ -37,9 +37,11 @@ public static class Time
         sinceLevel += scaled;
     }
 
+    // Real time since startup goes on across resets, as in one process, so a real-time stamp that
+    // a static keeps from an earlier run (EscapeButtonCheck's back-key gap) is never far ahead.
     internal static void Reset()
     {
-        now = real = sinceLevel = 0;
+        now = sinceLevel = 0;
         deltaTime = unscaledDeltaTime = 0;
         fixedDeltaTime = 0.02f;
         timeScale = 1f;

@@ -1,0 +1,115 @@
+using System;
+using UnityEngine;
+using Xunit;
+using CBBinding = Chartboost.CBBinding;
+
+public class AdsTests : SceneTest
+{
+    static int Coins => CoinManager.instance.GetCoins();
+
+    /// <summary>The back key counts once per 1.5 s of real time, so it is pressed after a while.</summary>
+    static void PressBackAfterAWhile()
+    {
+        EngineHost.Run(2f);
+        Input.SetKey(KeyCode.Escape, true);
+        EngineHost.Frame();
+        Input.SetKey(KeyCode.Escape, false);
+    }
+
+    [Fact]
+    public void InterstitialOverTheGameHidesItAndDismissingRestoresTheEarlierState()
+    {
+        Scenes.Game game = Scenes.GameScene();
+        EngineHost.Frame();
+        Scenes.Tap(0.5f, 0.5f);
+
+        AdManager.instance.ShowInterstitial();
+        Assert.True(CBBinding.isImpressionVisible());
+        Assert.Equal(0f, Time.timeScale);
+        Assert.False(game.guiPlane.activeSelf);
+        Assert.False(game.recordingPlane.activeSelf);
+        Assert.True(game.layoverPlane.activeSelf);
+
+        // A second overlay (a social dialog) hides the already hidden game.
+        ((IFbUtil)game.controller).HideGame();
+        CBBinding.UserDismiss();
+
+        Assert.Equal(1f, Time.timeScale);
+        Assert.True(game.guiPlane.activeSelf);
+        Assert.True(game.recordingPlane.activeSelf);
+        Assert.False(game.layoverPlane.activeSelf);
+        Assert.False(game.continuePlane.activeSelf);
+        Assert.False(game.gameOverPlane.activeSelf);
+    }
+
+    [Fact]
+    public void BackKeyClosesChartboostAdAndInterstitialFallsBackToUpsightThenAsksBothToCache()
+    {
+        EngineHost.Frame();
+        CBBinding.adsAvailable = false;
+        AdManager.instance.ShowInterstitial();
+        Assert.True(CBBinding.isImpressionVisible());
+
+        PressBackAfterAWhile();
+        Assert.False(CBBinding.isImpressionVisible());
+        Assert.Equal(1f, Time.timeScale);
+
+        AdManager.instance.ShowInterstitial();
+        Assert.Equal("default", Upsight.displayedPlacement);
+
+        Upsight.adsAvailable = false;
+        Upsight.UserDismiss(UpsightDismissType.NoThanks);
+        CBBinding.adsAvailable = Upsight.adsAvailable = true;
+        AdManager.instance.ShowInterstitial();
+
+        Assert.False(CBBinding.isImpressionVisible());
+        Assert.Null(Upsight.displayedPlacement);
+        Assert.True(CBBinding.hasCachedInterstitial(ChartBoostState.CBAppConfig.location));
+        Assert.True(UpsightAdsState.instance.HasAd);
+    }
+
+    [Fact]
+    public void WatchedVideoAdGivesItsBonusAndSkippedOneGivesNone()
+    {
+        Assert.True(AdManager.instance.ShowVideo());
+        UnityAds.FinishVideo(skipped: false);
+        Assert.Equal(15, Coins);
+
+        Assert.True(AdManager.instance.ShowVideo());
+        UnityAds.FinishVideo(skipped: true);
+        Assert.Equal(15, Coins);
+        Assert.Equal(2, LocalAnalytics.instance.getEvent(LocalAnalytics.ProfilerEventType.VIDEO_AD_VIEWED).count);
+    }
+
+    [Fact]
+    public void UploadCompletingWhileNotRecordingShowsTheToastAndGivesTheShareBonus()
+    {
+        EngineHost.Frame();
+        Everyplay.StartRecording();
+        Everyplay.StopRecording();
+
+        Everyplay.FinishUpload(1);
+        EngineHost.Frame();
+        Assert.Contains("Video Uploaded", GUI.shown);
+        Assert.Equal(30, Coins);
+
+        Everyplay.StartRecording();
+        Everyplay.FinishUpload(2);
+        Assert.Equal(30, Coins);
+    }
+
+    [Fact]
+    public void LoggedExceptionIsSentToAnalyticsAndAnErrorOnlyWithAutoSendErrors()
+    {
+        EngineHost.Frame();
+
+        Debug.LogException(new InvalidOperationException("boom"));
+        Debug.LogError("disk full");
+        Assert.Contains(GoogleAnalytics.instance.hits, hit => hit.StartsWith("fatal exception") && hit.Contains("boom"));
+        Assert.DoesNotContain(GoogleAnalytics.instance.hits, hit => hit.Contains("disk full"));
+
+        UnityEngine.Object.FindObjectOfType<GoogleAnalytics>().autoSendErrors = true;
+        Debug.LogError("disk full");
+        Assert.Contains(GoogleAnalytics.instance.hits, hit => hit.StartsWith("exception") && hit.Contains("disk full"));
+    }
+}
