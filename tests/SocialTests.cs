@@ -56,14 +56,15 @@ public class SocialTests : SceneTest
     [Fact]
     public void LoginButtonLogsInWithTheBonusThenAsksForTheWritePermission()
     {
-        GameLoggedIn();
+        Scenes.Game game = GameLoggedIn();
 
         Assert.True(FB.IsLoggedIn);
         Assert.Equal(50, Coins);
         Assert.True(ApplicationData.instance.hasBasicPermissions);
         Assert.False(ApplicationData.instance.hasWritePermissions);
 
-        GameLoggedInWithWritePermission();
+        Scenes.Tap(game.loginButton);
+        EngineHost.Run(0.1f);
         Assert.True(ApplicationData.instance.hasWritePermissions);
         Assert.Equal("True", PlayerPrefs.GetString("FB_PERMISSIONS_KEY"));
     }
