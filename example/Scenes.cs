@@ -7,9 +7,16 @@ using UnityEngine;
 /// </summary>
 public static class Scenes
 {
-    public class Menu
+    /// <summary>
+    /// The objects a scene load would remove.
+    /// </summary>
+    public class Scene
     {
         public GameObject[] roots;
+    }
+
+    public class Menu : Scene
+    {
         public MainMenuController controller;
         public Setting setting;
         public Achievements achievements;
@@ -17,7 +24,7 @@ public static class Scenes
         public AudioSource music;
     }
 
-    public class Game
+    public class Game : Scene
     {
         public GameController controller;
         public Score score;
@@ -91,10 +98,10 @@ public static class Scenes
     }
 
     /// <summary>
-    /// Leaves the menu as a scene load would: its objects go, the persistent singletons stay.
+    /// Leaves a scene as a scene load would: its objects go, the persistent singletons stay.
     /// </summary>
-    public static void Unload (Menu menu) {
-        foreach (GameObject root in menu.roots) {
+    public static void Unload (Scene scene) {
+        foreach (GameObject root in scene.roots) {
             Object.Destroy (root);
         }
         EngineHost.Frame ();
@@ -174,6 +181,8 @@ public static class Scenes
         spawner.enemyWeight = new int[] { 1, 2 };
 
         game.controller = Add<GameController> ("GameController");
+        game.roots = new GameObject[] { camera, game.guiPlane, game.layoverPlane, game.recordingPlane, game.continuePlane,
+            game.buyCoinsPlane, game.helpPlane, game.gameOverPlane, boundary, game.player, game.spawner, game.controller.gameObject };
         foreach (WelrinorButton button in new WelrinorButton[] { game.pauseButton, game.loginButton, game.playButton, game.continueButton, game.skipButton, game.shareButton }) {
             button.reciever = game.controller.gameObject;
         }

@@ -73,8 +73,10 @@ public class EnemySpawner : MonoBehaviour {
 
     // Changing the numEnemyPerWave, bouncing between its bounds
     void updateNumEnemyPerWave()    {
-        // The cast drops the fraction, so a small percentage step on a small count can be lost.
-        numEnemyPerWave = (int)Utility.AddPercent(numEnemyPercentIncrease, numEnemyPerWave);
+        // Growth rounds up and shrinking rounds down, so even a small percentage step on a small
+        // count moves it by one.
+        float nextNumEnemyPerWave = Utility.AddPercent(numEnemyPercentIncrease, numEnemyPerWave);
+        numEnemyPerWave = numEnemyPercentIncrease > 0 ? Mathf.CeilToInt(nextNumEnemyPerWave) : (int)nextNumEnemyPerWave;
 
         if (numEnemyPerWave < minNumEnemyPerWave || numEnemyPerWave > maxNumEnemyPerWave) {
             numEnemyPercentIncrease = -numEnemyPercentIncrease;

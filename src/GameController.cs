@@ -344,6 +344,7 @@ public class GameController : MonoBehaviour, IFbUtil {
         gameOverPlane.SetActive (true);
         guiPlane.SetActive (false);
         layoverPlane.SetActive (false);
+        continuePlane.SetActive (false);
 
         // store so we can reference after game over has played
         timeOfPlay = Time.time - timeStart;

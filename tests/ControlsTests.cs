@@ -42,6 +42,8 @@ public class ControlsTests : SceneTest
     [Fact]
     public void HeldBackKeyReportsOnceEveryOneAndAHalfSecondsOfRealTimeAlsoWhilePaused()
     {
+        // Past the gap of any earlier press: the lockout is kept in a static, on real time.
+        EngineHost.Run(2f);
         Time.timeScale = 0;
         Input.SetKey(KeyCode.Escape, true);
         float start = Time.realtimeSinceStartup;

@@ -54,11 +54,11 @@ public class SpawnerTests : SceneTest
     }
 
     [Fact]
-    public void SpawnerPicksOnlyTheWeightedPrefabSwingsItsDelayBetweenBoundsAndSlowsDownEveryFifthWave()
+    public void SpawnerPicksOnlyTheWeightedPrefabSwingsItsDelayAndWaveSizeBetweenBoundsAndSlowsDownEveryFifthWave()
     {
         Scenes.Game game = Scenes.GameScene();
         game.spawner.GetComponent<EnemySpawner>().enemyWeight = new[] { 0, 1 };
-        var spawns = Spawns(54f);
+        var spawns = Spawns(150f);
         Assert.All(spawns, s => Assert.IsType<EnemyUfo>(s.enemy));
 
         // The waves, told apart by the half-second pause after each.
@@ -71,16 +71,23 @@ public class SpawnerTests : SceneTest
             }
             waves[waves.Count - 1].Add(spawns[i]);
         }
-        Assert.Equal(29, waves.Count);
         Assert.All(waves, wave => Assert.All(wave, s => Assert.Equal(wave[0].enemy.waveNumber, s.enemy.waveNumber)));
         // The 5th wave drops to 3, and the 10th after it (the 12th) from 10 to 7.
         Assert.Equal(new[] { 1, 2, 3, 4, 3, 4, 5, 6, 7, 8, 9, 7 }, waves.Take(12).Select(wave => wave[0].enemy.waveNumber));
 
+        // The wave size grows from 5 past 20, shrinks below 10 and grows again (the last wave is cut off).
+        int[] sizes = waves.Take(waves.Count - 1).Select(wave => wave.Count).ToArray();
+        int peak = System.Array.IndexOf(sizes, sizes.Max());
+        Assert.Equal(new[] { 6, 21 }, new[] { sizes[0], sizes[peak] });
+        int trough = System.Array.IndexOf(sizes, sizes.Skip(peak).Min(), peak);
+        Assert.Equal(9, sizes[trough]);
+        Assert.True(sizes[trough + 1] > sizes[trough]);
+
         // The delay between spawns, from the time a wave takes: its spawns and the pause.
         float[] delays = waves.Zip(waves.Skip(1), (wave, next) => (next[0].time - wave[0].time - 0.5f) / wave.Count).ToArray();
-        int lowest = System.Array.IndexOf(delays, delays.Min());
+        int lowest = System.Array.FindIndex(delays, delay => delay < 0.18f);
         Assert.InRange(delays[0], 0.42f, 0.44f);
-        Assert.InRange(delays[lowest], 0.17f, 0.185f);
+        Assert.InRange(delays[lowest], 0.17f, 0.18f);
         float highest = delays.Skip(lowest).Max();
         Assert.InRange(highest, 0.27f, 0.285f);
         Assert.True(delays[delays.Length - 1] < highest);

@@ -45,21 +45,6 @@ public class GameTests : SceneTest
         EngineHost.Run(1.1f);
     }
 
-    /// <summary>
-    /// Leaves the game as a scene load would: its objects go, the persistent singletons stay.
-    /// </summary>
-    static void Unload(Scenes.Game game)
-    {
-        GameObject[] roots = { game.controller.gameObject, game.guiPlane, game.layoverPlane, game.recordingPlane,
-            game.continuePlane, game.buyCoinsPlane, game.helpPlane, game.gameOverPlane, game.player, game.spawner,
-            GameObject.FindWithTag("MainCamera"), GameObject.FindWithTag("Boundary") };
-        foreach (GameObject root in roots)
-        {
-            Object.Destroy(root);
-        }
-        EngineHost.Frame();
-    }
-
     [Fact]
     public void PauseButtonStopsTimeUnderThePausePlaneAndPlayButtonResumes()
     {
@@ -153,6 +138,7 @@ public class GameTests : SceneTest
         Die(game);
         Scenes.Tap(game.skipButton);
 
+        Assert.False(game.continuePlane.activeSelf);
         // A kill, 15 s survived and a score of 100 all qualify; the kill count goes first.
         Assert.True(game.gameOverPlane.activeSelf);
         Assert.Equal(150L, (long)ApplicationData.instance.topScore);
@@ -164,7 +150,7 @@ public class GameTests : SceneTest
         Assert.Contains(TextStrings.Achievements.HunterDescription, GUI.shown);
 
         // The next game scores less: no high score; survival time goes before score.
-        Unload(game);
+        Scenes.Unload(game);
         game = StartGame();
         game.spawner.SetActive(false);
         EngineHost.Run(15f);
