@@ -81,7 +81,7 @@ public static class FB
     public class AppRequestSent { public string id, message, filters, data, title; public string[] to, excludeIds; public int? maxRecipients; }
     public enum LoginOutcome { Success, Cancel, Fail }
 
-    public const string appName = "War of Worlds";
+    public const string appName = "Arcade game";
     public static Player player = new Player();
     /// <summary>What the user does in the next login dialog (used once).</summary>
     public static LoginOutcome nextLogin;

@@ -16,9 +16,9 @@ public class FeedServer : IDisposable
     {
         data = new[]
         {
-            new { text = "New high scores this week: can you beat them?", link = "https://www.calvolin.com/warofworlds/scores" },
-            new { text = "Tip: dragons swerve to the sides, so aim ahead of them.", link = "http://www.calvolin.com/warofworlds/tips" },
-            new { text = "War of Worlds has a new look. Tell us what you think!", link = "https://www.facebook.com/calvolin" },
+            new { text = "New high scores this week: can you beat them?", link = "https://games.example/scores" },
+            new { text = "Tip: dragons swerve to the sides, so aim ahead of them.", link = "http://games.example/tips" },
+            new { text = "The game has a new look. Tell us what you think!", link = "https://games.example/news" },
         }
     });
     public int port { get; private set; }

@@ -94,9 +94,9 @@ public class MenuTests : SceneTest
     {
         var links = new Dictionary<string, string>
         {
-            ["New high scores this week: can you beat them?"] = "https://www.calvolin.com/warofworlds/scores",
-            ["Tip: dragons swerve to the sides, so aim ahead of them."] = "http://www.calvolin.com/warofworlds/tips",
-            ["War of Worlds has a new look. Tell us what you think!"] = "https://www.facebook.com/calvolin",
+            ["New high scores this week: can you beat them?"] = "https://games.example/scores",
+            ["Tip: dragons swerve to the sides, so aim ahead of them."] = "http://games.example/tips",
+            ["The game has a new look. Tell us what you think!"] = "https://games.example/news",
         };
 
         string text = FooterAfterTap();

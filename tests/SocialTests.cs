@@ -172,12 +172,12 @@ public class SocialTests : SceneTest
         EngineHost.Run(0.1f);
         int coins = Coins;
 
-        fbUtil.SendInvite("Join me", "War of Worlds");
+        fbUtil.SendInvite("Join me", TextStrings.GameNameText);
         EngineHost.Run(0.1f);
         Assert.Equal(coins + 10, Coins);
 
         FB.cancelNextRequest = true;
-        fbUtil.SendInvite("Join me", "War of Worlds");
+        fbUtil.SendInvite("Join me", TextStrings.GameNameText);
         EngineHost.Run(0.1f);
         Assert.Equal(coins + 10, Coins);
         Assert.Single(FB.requests);
