@@ -45,6 +45,8 @@ public static class Program
             HttpClient.DefaultProxy = new WebProxy ("http://127.0.0.1:" + feedServer.port);
             Debug.isQuiet = true;
             EngineHost.Reset ();
+            // The same waves on every run.
+            UnityEngine.Random.InitState (1);
             Scenes.Persistent ();
 
             Scenes.Menu menu = Scenes.MainMenu ();
