@@ -11,9 +11,8 @@ public static class CBBinding
     // ---- host side ----
     /// <summary>While false, caching fails with NoAdFound.</summary>
     public static bool adsAvailable = true;
-    public static string appId, appSignature, visibleLocation;
-    public static ScreenOrientation orientation;
-    public static bool paused, initialized;
+    public static string visibleLocation;
+    public static bool initialized;
     static readonly HashSet<string> cached = new HashSet<string>();
 
     /// <summary>The user closes the visible ad; false if there is none.</summary>
@@ -36,20 +35,17 @@ public static class CBBinding
     {
         destroy();
         adsAvailable = true;
-        paused = false;
         CBManager.Clear();
     }
 
     // ---- the SDK's members ----
     public static void init(string appId, string appSignature)
     {
-        CBBinding.appId = appId;
-        CBBinding.appSignature = appSignature;
         initialized = true;
     }
 
-    public static void forceOrientation(ScreenOrientation orientation) => CBBinding.orientation = orientation;
-    public static void pause(bool pause) => paused = pause;
+    public static void forceOrientation(ScreenOrientation orientation) { }
+    public static void pause(bool pause) { }
     public static bool hasCachedInterstitial(string location) => cached.Contains(location);
     public static bool isImpressionVisible() => visibleLocation != null;
     /// <summary>The back key closes a visible ad: true if it did.</summary>

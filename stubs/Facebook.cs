@@ -73,34 +73,25 @@ public static class FB
     }
     public class ScoreEntry { public string name, id; public long score; }
     public class AchievementEntry { public string id, objectId, url, title, message; }
-    public class FeedPost
-    {
-        public string id, toId, link, linkName, linkCaption, linkDescription, picture, mediaSource, actionName, actionLink, reference;
-        public Dictionary<string, string[]> properties;
-    }
-    public class AppRequestSent { public string id, message, filters, data, title; public string[] to, excludeIds; public int? maxRecipients; }
     public enum LoginOutcome { Success, Cancel, Fail }
 
     public const string appName = "Arcade game";
     public static Player player = new Player();
     /// <summary>What the user does in the next login dialog (used once).</summary>
     public static LoginOutcome nextLogin;
-    /// <summary>Scopes the user declines in the login dialogs.</summary>
-    public static readonly HashSet<string> deniedScopes = new HashSet<string>();
-    public static bool cancelNextRequest, cancelNextFeed;
-    public static readonly List<FeedPost> feeds = new List<FeedPost>();
-    public static readonly List<AppRequestSent> requests = new List<AppRequestSent>();
+    public static bool cancelNextRequest;
+    /// <summary>The link of each post on the timeline, and the recipients of each app request.</summary>
+    public static readonly List<string> feeds = new List<string>();
+    public static readonly List<string[]> requests = new List<string[]>();
     public static readonly List<byte[]> photos = new List<byte[]>();
     /// <summary>Every score in the graph: the player's (once posted) and the friends'.</summary>
     public static readonly List<ScoreEntry> scores = new List<ScoreEntry>();
     public static readonly List<AchievementEntry> achievements = new List<AchievementEntry>();
-    public static IEnumerable<string> GrantedScopes => granted;
-    public static bool IsInitialized => initialized;
 
     static readonly HashSet<string> granted = new HashSet<string>();
     static readonly Dictionary<string, string> responses = new Dictionary<string, string>();
     static HideUnityDelegate hideUnity;
-    static bool initialized, loggedIn;
+    static bool loggedIn;
     static long lastId = 5000000000000;
 
     public static void AddFriendScore(string name, string id, long score)
@@ -116,9 +107,9 @@ public static class FB
     {
         player = new Player();
         nextLogin = LoginOutcome.Success;
-        cancelNextRequest = cancelNextFeed = initialized = loggedIn = false;
+        cancelNextRequest = loggedIn = false;
         feeds.Clear(); requests.Clear(); photos.Clear(); scores.Clear(); achievements.Clear();
-        deniedScopes.Clear(); granted.Clear(); responses.Clear();
+        granted.Clear(); responses.Clear();
         hideUnity = null;
     }
 
@@ -129,7 +120,6 @@ public static class FB
 
     public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity = null, string authResponse = null)
     {
-        initialized = true;
         hideUnity = onHideUnity;
         onInitComplete?.Invoke();
     }
@@ -144,7 +134,7 @@ public static class FB
             if (outcome == LoginOutcome.Fail) return new FBResult("", "Login failed: the network is unreachable");
             if (outcome == LoginOutcome.Cancel) return Ok(new { is_logged_in = loggedIn, cancelled = true });
             loggedIn = true;
-            granted.UnionWith((scope ?? "").Split(',').Select(s => s.Trim()).Where(s => s.Length > 0 && !deniedScopes.Contains(s)));
+            granted.UnionWith((scope ?? "").Split(',').Select(s => s.Trim()).Where(s => s.Length > 0));
             return Ok(new { is_logged_in = true, user_id = player.id, granted_scopes = granted.ToList() });
         });
     }
@@ -163,14 +153,8 @@ public static class FB
         if (!loggedIn) { Deliver(callback, Error("Not logged in")); return; }
         Dialog(callback, () =>
         {
-            if (cancelNextFeed) { cancelNextFeed = false; return Ok(new { cancelled = true }); }
-            feeds.Add(new FeedPost
-            {
-                id = player.id + "_" + NewId(), toId = toId, link = link, linkName = linkName, linkCaption = linkCaption,
-                linkDescription = linkDescription, picture = picture, mediaSource = mediaSource, actionName = actionName,
-                actionLink = actionLink, reference = reference, properties = properties
-            });
-            return Ok(new { id = feeds.Last().id });
+            feeds.Add(link);
+            return Ok(new { id = player.id + "_" + NewId() });
         });
     }
 
@@ -185,12 +169,8 @@ public static class FB
             if (cancelNextRequest) { cancelNextRequest = false; return Ok(new { cancelled = true }); }
             string[] chosen = (to ?? scores.Select(s => s.id).Where(id => id != player.id))
                 .Where(id => excludeIds == null || !excludeIds.Contains(id)).Take(maxRecipients ?? int.MaxValue).ToArray();
-            requests.Add(new AppRequestSent
-            {
-                id = NewId(), message = message, to = chosen, filters = filters, excludeIds = excludeIds,
-                maxRecipients = maxRecipients, data = data, title = title
-            });
-            return Ok(new { request = requests.Last().id, to = chosen });
+            requests.Add(chosen);
+            return Ok(new { request = NewId(), to = chosen });
         });
     }
 

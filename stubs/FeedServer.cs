@@ -22,9 +22,6 @@ public class FeedServer : IDisposable
         }
     });
     public int port { get; private set; }
-    public int requestCount;
-    /// <summary>The last request line (through a proxy it carries the absolute URL).</summary>
-    public string lastRequestLine;
 
     readonly TcpListener listener;
     readonly CancellationTokenSource stop = new CancellationTokenSource();
@@ -59,7 +56,7 @@ public class FeedServer : IDisposable
                 using (var timeout = CancellationTokenSource.CreateLinkedTokenSource(stop.Token))
                 {
                     timeout.CancelAfter(5000);
-                    // The request head, up to its blank line, is read and left unused but its first line.
+                    // The request head, up to its blank line, is read and left unused.
                     while (head.Length < 65536 && !head.ToString().Contains("\r\n\r\n"))
                     {
                         int n = await stream.ReadAsync(buffer, 0, buffer.Length, timeout.Token);
@@ -67,8 +64,6 @@ public class FeedServer : IDisposable
                         head.Append(Encoding.ASCII.GetString(buffer, 0, n));
                     }
                 }
-                lastRequestLine = head.ToString().Split("\r\n")[0];
-                Interlocked.Increment(ref requestCount);
                 byte[] body = Encoding.UTF8.GetBytes(feed ?? "");
                 byte[] answer = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Type: application/json; charset=utf-8\r\n" +
                     "Content-Length: " + body.Length + "\r\nConnection: close\r\n\r\n");

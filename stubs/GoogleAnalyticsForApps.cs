@@ -10,7 +10,6 @@ public class GoogleAnalyticsForApps
     public readonly MonoBehaviour owner;
     /// <summary>Every hit, e.g. "event Advertisement/Show/Chartboost".</summary>
     public readonly List<string> hits = new List<string>();
-    public bool sessionOpen;
 
     public GoogleAnalyticsForApps(string propertyId, string appName, string appVersion, MonoBehaviour owner)
     {
@@ -20,11 +19,7 @@ public class GoogleAnalyticsForApps
         this.owner = owner;
     }
 
-    public void TrackSession(bool start)
-    {
-        sessionOpen = start;
-        Hit(start ? "session start" : "session end");
-    }
+    public void TrackSession(bool start) => Hit(start ? "session start" : "session end");
 
     public void TrackAppview(string screen) => Hit("appview " + screen);
     public void TrackEvent(string category, string action) => Hit("event " + category + "/" + action);

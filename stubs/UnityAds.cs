@@ -13,9 +13,7 @@ public static class UnityAds
         set { bool appeared = value && !available; available = value; if (appeared) campaignsAvailable?.Invoke(); }
     }
     public static bool playing { get; private set; }
-    public static string zoneId, rewardItemKey;
-    public static Dictionary<string, string> options;
-
+    static string rewardItemKey;
     static bool available = true;
     static Action videoStarted, campaignsAvailable;
     static Action<string, bool> videoCompleted;
@@ -33,8 +31,7 @@ public static class UnityAds
     {
         available = true;
         playing = false;
-        zoneId = rewardItemKey = null;
-        options = null;
+        rewardItemKey = null;
         videoStarted = campaignsAvailable = null;
         videoCompleted = null;
     }
@@ -46,9 +43,7 @@ public static class UnityAds
     public static bool show(string zoneId, string rewardItemKey, Dictionary<string, string> options)
     {
         if (!canShow()) return false;
-        UnityAds.zoneId = zoneId;
         UnityAds.rewardItemKey = rewardItemKey;
-        UnityAds.options = options;
         playing = true;
         videoStarted?.Invoke();
         return true;

@@ -20,10 +20,8 @@ public static class Upsight
     public static bool online = true;
     /// <summary>While false, preloads fail.</summary>
     public static bool adsAvailable = true;
-    public static string token, secret, gcmProjectId, displayedPlacement;
-    public static UpsightLogLevel logLevel = UpsightLogLevel.Warning;
-    public static bool pushRegistered;
-    public static int appOpens;
+    public static string displayedPlacement;
+    static string token;
     static readonly HashSet<string> preloaded = new HashSet<string>();
 
     /// <summary>The user dismisses the displayed content (a UpsightDismissType); false if none.</summary>
@@ -38,9 +36,7 @@ public static class Upsight
     public static void Reset()
     {
         online = adsAvailable = true;
-        token = secret = gcmProjectId = displayedPlacement = null;
-        pushRegistered = false;
-        appOpens = 0;
+        token = displayedPlacement = null;
         preloaded.Clear();
         UpsightManager.Clear();
     }
@@ -49,19 +45,17 @@ public static class Upsight
     public static void init(string token, string secret, string gcmProjectId)
     {
         Upsight.token = token;
-        Upsight.secret = secret;
-        Upsight.gcmProjectId = gcmProjectId;
     }
 
-    public static void setLogLevel(UpsightLogLevel level) => logLevel = level;
-    public static void registerForPushNotifications() => pushRegistered = token != null;
+    public static void setLogLevel(UpsightLogLevel level) { }
+    public static void registerForPushNotifications() { }
 
     public static void requestAppOpen()
     {
         if (token == null || !online)
             UpsightManager.OpenFailed(token == null ? "Upsight.init has not been called" : "The network is unreachable");
         else
-            UpsightManager.Opened(new Dictionary<string, object> { ["token"] = token, ["opens"] = ++appOpens });
+            UpsightManager.Opened(new Dictionary<string, object> { ["token"] = token, ["opened"] = true });
     }
 
     public static void preloadContentRequest(string placement, Dictionary<string, object> parameters)
