@@ -7,15 +7,6 @@ public class AdsTests : SceneTest
 {
     static int Coins => CoinManager.instance.GetCoins();
 
-    /// <summary>The back key counts once per 1.5 s of real time, so it is pressed after a while.</summary>
-    static void PressBackAfterAWhile()
-    {
-        EngineHost.Run(2f);
-        Input.SetKey(KeyCode.Escape, true);
-        EngineHost.Frame();
-        Input.SetKey(KeyCode.Escape, false);
-    }
-
     [Fact]
     public void InterstitialOverTheGameHidesItAndDismissingRestoresTheEarlierState()
     {

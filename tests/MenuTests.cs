@@ -48,11 +48,7 @@ public class MenuTests : SceneTest
         menu.setting.musicOn = false;
         menu.setting.useJoyStick = true;
         menu.setting.hSpeedValue = 3.7f;
-        // The back key counts once per 1.5 s of real time.
-        EngineHost.Run(2f);
-        Input.SetKey(KeyCode.Escape, true);
-        EngineHost.Frame();
-        Input.SetKey(KeyCode.Escape, false);
+        PressBackAfterAWhile();
 
         Assert.False(menu.setting.gameObject.activeSelf);
         Assert.True(menu.music.mute);

@@ -23,4 +23,16 @@ public abstract class SceneTest
         EngineHost.Reset();
         Scenes.Persistent();
     }
+
+    /// <summary>
+    /// The back key counts once per 1.5 s of real time (kept in a static across tests), so it is
+    /// pressed after a while.
+    /// </summary>
+    protected static void PressBackAfterAWhile()
+    {
+        EngineHost.Run(2f);
+        Input.SetKey(KeyCode.Escape, true);
+        EngineHost.Frame();
+        Input.SetKey(KeyCode.Escape, false);
+    }
 }
