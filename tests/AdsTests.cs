@@ -10,9 +10,7 @@ public class AdsTests : SceneTest
     [Fact]
     public void InterstitialOverTheGameHidesItAndDismissingRestoresTheEarlierState()
     {
-        Scenes.Game game = Scenes.GameScene();
-        EngineHost.Frame();
-        Scenes.Tap(0.5f, 0.5f);
+        Scenes.Game game = StartGame();
 
         AdManager.instance.ShowInterstitial();
         Assert.True(CBBinding.isImpressionVisible());

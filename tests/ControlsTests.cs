@@ -20,9 +20,7 @@ public class ControlsTests : SceneTest
     [Fact]
     public void TouchButtonSendsItsMessageOnceOnAReleaseOnItButNotOutsideNorWithinItsLockout()
     {
-        Scenes.Game game = Scenes.GameScene();
-        EngineHost.Frame();
-        Scenes.Tap(0.5f, 0.5f);
+        Scenes.Game game = StartGame();
         Vector3 button = game.pauseButton.transform.position;
 
         Touch(TouchPhase.Began, button);

@@ -26,17 +26,6 @@ public class GameTests : SceneTest
     }
 
     /// <summary>
-    /// The game scene started, with the help closed by a tap as the player would.
-    /// </summary>
-    static Scenes.Game StartGame()
-    {
-        Scenes.Game game = Scenes.GameScene();
-        EngineHost.Frame();
-        Scenes.Tap(0.5f, 0.5f);
-        return game;
-    }
-
-    /// <summary>
     /// The player is hit (as an enemy reports it) and the continue offer has had time to come up.
     /// </summary>
     static void Die(Scenes.Game game)

@@ -25,6 +25,17 @@ public abstract class SceneTest
     }
 
     /// <summary>
+    /// The game scene started, with the help closed by a tap as the player would.
+    /// </summary>
+    protected static Scenes.Game StartGame()
+    {
+        Scenes.Game game = Scenes.GameScene();
+        EngineHost.Frame();
+        Scenes.Tap(0.5f, 0.5f);
+        return game;
+    }
+
+    /// <summary>
     /// The back key counts once per 1.5 s of real time (kept in a static across tests), so it is
     /// pressed after a while.
     /// </summary>

@@ -36,9 +36,7 @@ public class SocialTests : SceneTest
     /// <summary>The game with its help closed and the login button tapped once (basic permissions).</summary>
     static Scenes.Game GameLoggedIn()
     {
-        Scenes.Game game = Scenes.GameScene();
-        EngineHost.Frame();
-        Scenes.Tap(0.5f, 0.5f);
+        Scenes.Game game = StartGame();
         Scenes.Tap(game.loginButton);
         EngineHost.Run(1f);
         return game;
