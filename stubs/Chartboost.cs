@@ -80,11 +80,7 @@ public static class CBBinding
 
 public static class CBManager
 {
-    public enum CBImpressionError
-    {
-        Internal, InternetUnavailable, TooManyConnections, WrongOrientation, FirstSessionInterstitialsDisabled,
-        NetworkFailure, NoAdFound, SessionNotStarted, ImpressionAlreadyVisible, UserCancellation
-    }
+    public enum CBImpressionError { NoAdFound, SessionNotStarted }
 
     public static event Action<string, CBImpressionError> didFailToLoadInterstitialEvent;
     public static event Action<string> didDismissInterstitialEvent, didCacheInterstitialEvent, didShowInterstitialEvent, didClickInterstitialEvent;

@@ -12,7 +12,7 @@ using Facebook.MiniJSON;
 
 namespace Facebook
 {
-    public enum HttpMethod { GET, POST, DELETE }
+    public enum HttpMethod { GET, POST }
     public delegate void FacebookDelegate(FBResult result);
     public delegate void InitDelegate();
     public delegate void HideUnityDelegate(bool isGameShown);
@@ -20,33 +20,12 @@ namespace Facebook
 
 namespace Facebook.MiniJSON
 {
-    /// <summary>Plain objects to JSON and back: objects as Dictionary&lt;string,object&gt;, arrays
-    /// as List&lt;object&gt;, numbers as long or double; null for malformed text.</summary>
+    /// <summary>Plain objects to JSON.</summary>
     public static class Json
     {
         static readonly JsonSerializerOptions options = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
         public static string Serialize(object obj) => JsonSerializer.Serialize(obj, options);
-
-        public static object Deserialize(string json)
-        {
-            try { using (JsonDocument doc = JsonDocument.Parse(json ?? "")) return ToObject(doc.RootElement); }
-            catch (JsonException) { return null; }
-        }
-
-        static object ToObject(JsonElement e)
-        {
-            switch (e.ValueKind)
-            {
-                case JsonValueKind.Object: return e.EnumerateObject().ToDictionary(p => p.Name, p => ToObject(p.Value));
-                case JsonValueKind.Array: return e.EnumerateArray().Select(ToObject).ToList();
-                case JsonValueKind.String: return e.GetString();
-                case JsonValueKind.Number: return e.TryGetInt64(out long l) ? l : e.GetDouble();
-                case JsonValueKind.True: return true;
-                case JsonValueKind.False: return false;
-                default: return null;
-            }
-        }
     }
 }
 
@@ -72,7 +51,7 @@ public static class FB
         public string pictureUrl = "https://graph.facebook.com/100000000000001/picture?type=normal";
     }
     public class ScoreEntry { public string name, id; public long score; }
-    public class AchievementEntry { public string id, objectId, url, title, message; }
+    public class AchievementEntry { public string id, objectId, url, title; }
     public enum LoginOutcome { Success, Cancel, Fail }
 
     public const string appName = "Arcade game";
@@ -221,7 +200,6 @@ public static class FB
             {
                 string file = value.TrimEnd('/').Split('/').Last().Split('.')[0];
                 a = new AchievementEntry { id = NewId(), objectId = NewId(), url = value, title = file.Length > 0 ? char.ToUpperInvariant(file[0]) + file.Substring(1) : value };
-                fields.TryGetValue("message", out a.message);
                 achievements.Add(a);
             }
             return Ok(new { id = a.id });

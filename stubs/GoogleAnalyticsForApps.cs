@@ -7,7 +7,6 @@ using UnityEngine;
 public class GoogleAnalyticsForApps
 {
     public readonly string propertyId, appName, appVersion;
-    public readonly MonoBehaviour owner;
     /// <summary>Every hit, e.g. "event Advertisement/Show/Chartboost".</summary>
     public readonly List<string> hits = new List<string>();
 
@@ -16,7 +15,6 @@ public class GoogleAnalyticsForApps
         this.propertyId = propertyId;
         this.appName = appName;
         this.appVersion = appVersion;
-        this.owner = owner;
     }
 
     public void TrackSession(bool start) => Hit(start ? "session start" : "session end");

@@ -11,7 +11,6 @@ public struct ObscuredLong
     ObscuredLong(long value) { this.value = value; }
     public static implicit operator ObscuredLong(long value) => new ObscuredLong(value);
     public static implicit operator long(ObscuredLong o) => o.value;
-    public override string ToString() => value.ToString();
 }
 
 public struct ObscuredBool
@@ -20,7 +19,6 @@ public struct ObscuredBool
     ObscuredBool(bool value) { this.value = value; }
     public static implicit operator ObscuredBool(bool value) => new ObscuredBool(value);
     public static implicit operator bool(ObscuredBool o) => o.value;
-    public override string ToString() => value.ToString();
 }
 
 /// <summary>PlayerPrefs under the same keys, values stored as they are.</summary>
@@ -28,5 +26,4 @@ public static class ObscuredPrefs
 {
     public static void SetInt(string key, int value) => PlayerPrefs.SetInt(key, value);
     public static int GetInt(string key, int defaultValue = 0) => PlayerPrefs.HasKey(key) ? PlayerPrefs.GetInt(key) : defaultValue;
-    public static bool HasKey(string key) => PlayerPrefs.HasKey(key);
 }

@@ -3,7 +3,6 @@
 // System.Text.Json and the result turned into a JSONNode tree.
 using System.Collections.Generic;
 using System.Globalization;
-using System.Linq;
 using System.Text.Json;
 
 namespace SimpleJSON;
@@ -31,7 +30,7 @@ public static class JSON
             case JsonValueKind.String: return new JSONData(e.GetString());
             case JsonValueKind.Number:
             case JsonValueKind.True:
-            case JsonValueKind.False: return new JSONData(e.GetRawText(), false);
+            case JsonValueKind.False: return new JSONData(e.GetRawText());
             default: return JSONNode.Missing;
         }
     }
@@ -44,9 +43,7 @@ public class JSONNode
     internal static readonly JSONNode Missing = new JSONNode();
 
     public virtual JSONNode this[string key] => Missing;
-    public virtual JSONNode this[int index] => Missing;
     public virtual string Value => "";
-    public virtual int Count => 0;
 
     public int AsInt => (int)AsLong;
     public long AsLong
@@ -57,15 +54,12 @@ public class JSONNode
             return double.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out double d) ? (long)d : 0;
         }
     }
-    public float AsFloat => float.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out float f) ? f : 0f;
-    public bool AsBool => bool.TryParse(Value, out bool b) ? b : AsLong != 0;
     public JSONArray AsArray => this as JSONArray;
     public JSONClass AsObject => this as JSONClass;
 
     bool IsNull => ReferenceEquals(this, Missing);
 
     public static implicit operator string(JSONNode node) => node is null || node.IsNull ? null : node.Value;
-    public static implicit operator JSONNode(string s) => s == null ? Missing : new JSONData(s);
 
     public static bool operator ==(JSONNode a, object b)
     {
@@ -79,35 +73,25 @@ public class JSONNode
     public static bool operator !=(JSONNode a, object b) => !(a == b);
     public override bool Equals(object obj) => this == obj;
     public override int GetHashCode() => IsNull ? 0 : this is JSONData ? Value.GetHashCode() : base.GetHashCode();
-
-    public override string ToString() => "null";
 }
 
 public class JSONArray : JSONNode
 {
     internal readonly List<JSONNode> items = new List<JSONNode>();
-    public override JSONNode this[int index] => index >= 0 && index < items.Count ? items[index] : Missing;
-    public override int Count => items.Count;
-    public override string ToString() => "[" + string.Join(",", items.Select(i => i.ToString())) + "]";
+    public JSONNode this[int index] => index >= 0 && index < items.Count ? items[index] : Missing;
+    public int Count => items.Count;
 }
 
 public class JSONClass : JSONNode
 {
     internal readonly Dictionary<string, JSONNode> items = new Dictionary<string, JSONNode>();
     public override JSONNode this[string key] => key != null && items.TryGetValue(key, out JSONNode n) ? n : Missing;
-    public override JSONNode this[int index] => index >= 0 && index < items.Count ? items.Values.ElementAt(index) : Missing;
-    public override int Count => items.Count;
-    public override string ToString() =>
-        "{" + string.Join(",", items.Select(p => JsonSerializer.Serialize(p.Key) + ":" + p.Value.ToString())) + "}";
 }
 
 /// <summary>A string, number or bool; numbers and bools keep their JSON text as Value.</summary>
 public class JSONData : JSONNode
 {
     readonly string value;
-    readonly bool quoted;
-    public JSONData(string value) : this(value, true) { }
-    internal JSONData(string value, bool quoted) { this.value = value ?? ""; this.quoted = quoted; }
+    internal JSONData(string value) { this.value = value ?? ""; }
     public override string Value => value;
-    public override string ToString() => quoted ? JsonSerializer.Serialize(value) : value;
 }

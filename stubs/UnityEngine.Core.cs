@@ -27,22 +27,18 @@ public class Object
     public static implicit operator bool(Object o) => (object)o != null && !o.destroyed;
     public override bool Equals(object other) => other == null ? destroyed : ReferenceEquals(this, other);
     public override int GetHashCode() => base.GetHashCode();
-    public override string ToString() => name + " (" + GetType().Name + ")";
     internal Object ShallowCopy() => (Object)MemberwiseClone();
 
-    public static Object Instantiate(Object original) => SceneState.Clone(original, null, null);
     public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => SceneState.Clone(original, position, rotation);
-    public static void Destroy(Object obj) => Destroy(obj, 0f);
-    public static void Destroy(Object obj, float t)
+    public static void Destroy(Object obj)
     {
-        if (obj) SceneState.destroys.Add(new SceneState.Timed { obj = obj, due = Time.now + (double)(decimal)t });
+        if (obj) SceneState.destroys.Add(obj);
     }
     public static void DestroyImmediate(Object obj) => SceneState.DestroyNow(obj);
     public static void DontDestroyOnLoad(Object target) { }
-    public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-    public static Object FindObjectOfType(Type type)
+    public static T FindObjectOfType<T>() where T : Object
     {
-        return SceneState.LiveObjects().SelectMany(g => g.components.Prepend<Object>(g)).FirstOrDefault(type.IsInstanceOfType);
+        return SceneState.LiveObjects().SelectMany(g => g.components.Prepend<Object>(g)).OfType<T>().FirstOrDefault();
     }
 }
 
@@ -51,7 +47,6 @@ public sealed class GameObject : Object
     internal readonly List<Component> components = new();
     internal bool isPrefab, isActive = true;
 
-    public GameObject() : this("New Game Object") { }
     public GameObject(string name)
     {
         this.name = name;
@@ -63,7 +58,6 @@ public sealed class GameObject : Object
     public string tag { get; set; } = "Untagged";
     public Transform transform { get; private set; }
     public Renderer renderer => GetComponent<Renderer>();
-    public Rigidbody2D rigidbody2D => GetComponent<Rigidbody2D>();
     public bool activeSelf => isActive;
     public bool activeInHierarchy { get { var p = transform.parentT; return isActive && (p == null || p.gameObject.activeInHierarchy); } }
     internal bool InScene
@@ -79,12 +73,9 @@ public sealed class GameObject : Object
         SceneState.SyncTree(this);
     }
 
-    public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
-    public Component AddComponent(Type type)
+    public T AddComponent<T>() where T : Component
     {
-        foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-            if (GetComponent(r.type) == null) AddComponent(r.type);
-        var c = (Component)Activator.CreateInstance(type, true);
+        var c = (T)Activator.CreateInstance(typeof(T), true);
         c.gameObject = this;
         components.Add(c);
         SceneState.Sync(c);
@@ -96,7 +87,6 @@ public sealed class GameObject : Object
         foreach (var c in components) if (c is T t) return t;
         return default(T);
     }
-    public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
     public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
     public T[] GetComponentsInChildren<T>(bool includeInactive = false)
     {
@@ -116,7 +106,6 @@ public sealed class GameObject : Object
 
     public static GameObject FindWithTag(string tag) => SceneState.LiveObjects().FirstOrDefault(g => g.tag == tag);
     public static GameObject[] FindGameObjectsWithTag(string tag) => SceneState.LiveObjects().Where(g => g.tag == tag).ToArray();
-    public static GameObject Find(string name) => SceneState.LiveObjects().FirstOrDefault(g => g.name == name);
 }
 
 public class Component : Object
@@ -126,13 +115,11 @@ public class Component : Object
     public string tag { get => gameObject.tag; set => gameObject.tag = value; }
     public override string name { get => gameObject.name; set => gameObject.name = value; }
     public Renderer renderer => gameObject.renderer;
-    public Rigidbody2D rigidbody2D => gameObject.rigidbody2D;
+    public Rigidbody2D rigidbody2D => GetComponent<Rigidbody2D>();
 
     public T GetComponent<T>() => gameObject.GetComponent<T>();
-    public Component GetComponent(Type type) => gameObject.GetComponent(type);
     public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
     public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
-    public void SendMessage(string methodName) => gameObject.SendMessage(methodName);
     public void SendMessage(string methodName, object value) => gameObject.SendMessage(methodName, value);
 }
 
@@ -150,9 +137,6 @@ public class MonoBehaviour : Behaviour
     {
         SceneState.invokes.Add(new SceneState.Timed { target = this, method = methodName, due = Time.now + (double)(decimal)time, seq = SceneState.seq++ });
     }
-    public void CancelInvoke() => SceneState.invokes.RemoveAll(i => ReferenceEquals(i.target, this));
-    public void CancelInvoke(string methodName) => SceneState.invokes.RemoveAll(i => ReferenceEquals(i.target, this) && i.method == methodName);
-    public bool IsInvoking(string methodName) => SceneState.invokes.Any(i => ReferenceEquals(i.target, this) && i.method == methodName);
 
     public Coroutine StartCoroutine(IEnumerator routine)
     {
@@ -172,28 +156,20 @@ public class MonoBehaviour : Behaviour
         if (mi == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
         return StartCoroutine((IEnumerator)mi.Invoke(this, null));
     }
-    public void StopAllCoroutines() => SceneState.StopCoroutines(this);
 }
 
 public class YieldInstruction { }
 public sealed class WaitForEndOfFrame : YieldInstruction { }
-public sealed class WaitForSeconds : YieldInstruction
-{
-    internal readonly float seconds;
-    public WaitForSeconds(float seconds) => this.seconds = seconds;
-}
 public sealed class Coroutine : YieldInstruction
 {
     internal MonoBehaviour owner;
     internal IEnumerator routine;
-    internal Coroutine waitFor;
     internal bool done, endOfFrame;
     internal int readyFrame;
-    internal double until;
 }
 
 // Position composes by parent offset only (no rotation or scale composition).
-public class Transform : Component, IEnumerable
+public class Transform : Component
 {
     internal Transform parentT;
     internal readonly List<Transform> children = new();
@@ -208,16 +184,11 @@ public class Transform : Component, IEnumerable
         set => localPosition = parentT == null ? value : value - parentT.position;
     }
     public Transform parent { get => parentT; set => SetParent(value); }
-    public int childCount => children.Count;
-    public Transform GetChild(int index) => children[index];
-    public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
     // Keeps the world position, as the engine does by default.
     public void SetParent(Transform p)
     {
         if (ReferenceEquals(p, parentT)) return;
-        for (var a = p; a != null; a = a.parentT)
-            if (ReferenceEquals(a, this)) throw new InvalidOperationException("A transform cannot be parented under itself.");
         var world = position;
         if (parentT != null) parentT.children.Remove(this);
         parentT = p;
@@ -230,12 +201,12 @@ public class Transform : Component, IEnumerable
 // The scene, the pending invokes, coroutines and destroys, and the message dispatch.
 internal static class SceneState
 {
-    internal sealed class Timed { public Object obj; public MonoBehaviour target; public string method; public double due; public long seq; }
+    internal sealed class Timed { public MonoBehaviour target; public string method; public double due; public long seq; }
 
     internal const double Eps = 1e-5;
     internal static readonly List<GameObject> all = new();
     internal static readonly List<Timed> invokes = new();
-    internal static readonly List<Timed> destroys = new();
+    internal static readonly List<Object> destroys = new();
     internal static readonly List<Coroutine> coroutines = new();
     internal static HashSet<(Collider2D, Collider2D)> overlaps = new();
     internal static long seq;
@@ -435,8 +406,6 @@ internal static class SceneState
         object y = co.routine.Current;
         co.endOfFrame = y is WaitForEndOfFrame;
         co.readyFrame = co.endOfFrame && !inEndOfFrame ? Time.frameCount : Time.frameCount + 1;
-        co.until = y is WaitForSeconds w ? Time.now + (double)(decimal)w.seconds : double.MinValue;
-        co.waitFor = y as Coroutine;
     }
 
     internal static void StopCoroutines(MonoBehaviour m)
@@ -448,9 +417,7 @@ internal static class SceneState
     {
         inEndOfFrame = endOfFrame;
         foreach (var co in coroutines.ToArray())
-            if (!co.done && co.endOfFrame == endOfFrame && co.readyFrame <= Time.frameCount
-                && Time.now >= co.until - Eps && (co.waitFor == null || co.waitFor.done))
-                Step(co);
+            if (!co.done && co.endOfFrame == endOfFrame && co.readyFrame <= Time.frameCount) Step(co);
         inEndOfFrame = false;
         coroutines.RemoveAll(c => c.done);
     }
@@ -492,12 +459,11 @@ internal static class SceneState
 
     internal static void EndOfFrameDestroys()
     {
-        for (;;)
+        while (destroys.Count > 0)
         {
-            var due = destroys.Where(d => Time.now >= d.due - Eps).ToList();
-            if (due.Count == 0) break;
-            destroys.RemoveAll(due.Contains);
-            foreach (var d in due) DestroyNow(d.obj);
+            var due = destroys.ToArray();
+            destroys.Clear();
+            foreach (var d in due) DestroyNow(d);
         }
     }
 
@@ -545,7 +511,6 @@ public static class EngineHost
         SceneState.Broadcast("OnGUI");
         SceneState.ResumeCoroutines(true);
         SceneState.EndOfFrameDestroys();
-        Input.EndFrame();
     }
 
     static readonly List<Action> posted = new List<Action>();
@@ -568,7 +533,4 @@ public static class EngineHost
         int frames = (int)Math.Ceiling((double)((decimal)seconds / (decimal)deltaTime) - 1e-4);
         for (int i = 0; i < frames; i++) Frame(deltaTime);
     }
-
-    // Sends OnApplicationPause(paused) to the running components, as the device would.
-    public static void ApplicationPause(bool paused) => SceneState.Broadcast("OnApplicationPause", paused);
 }

@@ -1,18 +1,12 @@
 // Stand-in for the game engine's scripting API (namespace UnityEngine); the engine itself is not here.
 // This part: the immediate-mode GUI (GUI, GUILayout, GUIStyle, GUISkin), GUIText, GUITexture,
-// Texture and Texture2D. Nothing is drawn: each Label, Box with text, Button and Toggle records its
+// Texture and Texture2D. Nothing is drawn: each Label, Button and Toggle records its
 // text for the frame (GUI.shown), and GUI.Press makes the next Button or Toggle with a text react.
 using System.Collections.Generic;
 
 namespace UnityEngine;
 
-public class GUIStyle
-{
-    public string name { get; set; } = "";
-    public GUIStyle() { }
-    public GUIStyle(string name) => this.name = name;
-    public override string ToString() => name;
-}
+public class GUIStyle { }
 
 public class GUISkin
 {
@@ -20,16 +14,14 @@ public class GUISkin
 
     public GUIStyle GetStyle(string styleName)
     {
-        if (!styles.TryGetValue(styleName, out var style)) styles[styleName] = style = new GUIStyle(styleName);
+        if (!styles.TryGetValue(styleName, out var style)) styles[styleName] = style = new GUIStyle();
         return style;
     }
 }
 
 public sealed class GUILayoutOption
 {
-    public readonly string type;
-    public readonly object value;
-    internal GUILayoutOption(string type, object value) { this.type = type; this.value = value; }
+    internal GUILayoutOption() { }
 }
 
 public static class GUI
@@ -52,55 +44,37 @@ public static class GUI
     }
     internal static void BeginFrame() => current = new List<string>();
     internal static void Reset() { current = new List<string>(); presses.Clear(); skin = new GUISkin(); }
-
-    public static void Label(Rect position, string text) => Record(text);
-    public static void Label(Rect position, string text, GUIStyle style) => Record(text);
-    public static void Box(Rect position, string text) => Record(text);
-    public static void Box(Rect position, string text, GUIStyle style) => Record(text);
-    public static bool Button(Rect position, string text) => Pressed(text);
-    public static bool Button(Rect position, string text, GUIStyle style) => Pressed(text);
 }
 
 public static class GUILayout
 {
     public static void BeginArea(Rect screenRect) { }
-    public static void BeginArea(Rect screenRect, GUIStyle style) { }
     public static void EndArea() { }
     public static void BeginHorizontal(params GUILayoutOption[] options) { }
     public static void BeginHorizontal(GUIStyle style, params GUILayoutOption[] options) { }
     public static void EndHorizontal() { }
     public static void BeginVertical(params GUILayoutOption[] options) { }
-    public static void BeginVertical(GUIStyle style, params GUILayoutOption[] options) { }
     public static void EndVertical() { }
     public static Vector2 BeginScrollView(Vector2 scrollPosition, GUIStyle style) => scrollPosition;
-    public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options) => scrollPosition;
     public static void EndScrollView() { }
     public static void Space(float pixels) { }
     public static void FlexibleSpace() { }
 
     public static void Label(string text, params GUILayoutOption[] options) => GUI.Record(text);
     public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) => GUI.Record(text);
-    public static void Box(Texture image, params GUILayoutOption[] options) { }
     public static void Box(Texture image, GUIStyle style, params GUILayoutOption[] options) { }
-    public static void Box(string text, params GUILayoutOption[] options) => GUI.Record(text);
-    public static void Box(string text, GUIStyle style, params GUILayoutOption[] options) => GUI.Record(text);
     public static bool Button(string text, params GUILayoutOption[] options) => GUI.Pressed(text);
     public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) => GUI.Pressed(text);
     public static bool Toggle(bool value, string text, params GUILayoutOption[] options) => GUI.Pressed(text) ? !value : value;
-    public static bool Toggle(bool value, string text, GUIStyle style, params GUILayoutOption[] options) => GUI.Pressed(text) ? !value : value;
     public static float HorizontalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options)
     {
         return Mathf.Clamp(value, Mathf.Min(leftValue, rightValue), Mathf.Max(leftValue, rightValue));
     }
 
-    public static GUILayoutOption Width(float width) => new GUILayoutOption("Width", width);
-    public static GUILayoutOption Height(float height) => new GUILayoutOption("Height", height);
-    public static GUILayoutOption MinWidth(float minWidth) => new GUILayoutOption("MinWidth", minWidth);
-    public static GUILayoutOption MaxWidth(float maxWidth) => new GUILayoutOption("MaxWidth", maxWidth);
-    public static GUILayoutOption MinHeight(float minHeight) => new GUILayoutOption("MinHeight", minHeight);
-    public static GUILayoutOption MaxHeight(float maxHeight) => new GUILayoutOption("MaxHeight", maxHeight);
-    public static GUILayoutOption ExpandWidth(bool expand) => new GUILayoutOption("ExpandWidth", expand);
-    public static GUILayoutOption ExpandHeight(bool expand) => new GUILayoutOption("ExpandHeight", expand);
+    public static GUILayoutOption Width(float width) => new GUILayoutOption();
+    public static GUILayoutOption Height(float height) => new GUILayoutOption();
+    public static GUILayoutOption MinWidth(float minWidth) => new GUILayoutOption();
+    public static GUILayoutOption MaxHeight(float maxHeight) => new GUILayoutOption();
 }
 
 // Placed by its transform in viewport units: the rect centred at position (x, y in 0..1 of the
@@ -125,14 +99,10 @@ public class GUITexture : GUIElement
     public Texture texture { get; set; }
 }
 
-// Blank textures: only their size.
-public class Texture : Object
-{
-    public virtual int width { get; set; }
-    public virtual int height { get; set; }
-}
+// Blank textures.
+public class Texture : Object { }
 
 public class Texture2D : Texture
 {
-    public Texture2D(int width, int height) { this.width = width; this.height = height; }
+    public Texture2D(int width, int height) { }
 }

@@ -1,32 +1,22 @@
 // Stand-in for the game engine's scripting API (namespace UnityEngine); the engine itself is not here.
-// This part: Mathf, Random, Vector2, Vector3, Quaternion (keeps its euler angles), Rect, Color.
+// This part: Mathf, Random, Vector2, Vector3, Quaternion (nothing turns, so it holds no angles), Rect.
 using System;
-using System.Globalization;
-using System.Linq;
 
 namespace UnityEngine;
 
 public static class Mathf
 {
-    public const float PI = (float)Math.PI;
-
     public static float Abs(float f) => Math.Abs(f);
     public static int Abs(int value) => Math.Abs(value);
     public static float Max(float a, float b) => a > b ? a : b;
-    public static float Max(params float[] values) => values.Length == 0 ? 0 : values.Max();
     public static int Max(int a, int b) => a > b ? a : b;
-    public static int Max(params int[] values) => values.Length == 0 ? 0 : values.Max();
     public static float Min(float a, float b) => a < b ? a : b;
-    public static float Min(params float[] values) => values.Length == 0 ? 0 : values.Min();
     public static int Min(int a, int b) => a < b ? a : b;
-    public static int Min(params int[] values) => values.Length == 0 ? 0 : values.Min();
     public static float Sign(float f) => f >= 0f ? 1f : -1f;
     public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
-    public static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;
     public static int CeilToInt(float f) => (int)Math.Ceiling(f);
     public static float Clamp01(float value) => Clamp(value, 0f, 1f);
     public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-    public static bool Approximately(float a, float b) => Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), float.Epsilon * 8);
 }
 
 // One shared generator; InitState seeds it.
@@ -51,18 +41,11 @@ public struct Vector2
     public Vector2(float x, float y) { this.x = x; this.y = y; }
 
     public static Vector2 zero => new Vector2(0, 0);
-    public static Vector2 one => new Vector2(1, 1);
-    public static Vector2 up => new Vector2(0, 1);
-    public static Vector2 right => new Vector2(1, 0);
 
     public float sqrMagnitude => x * x + y * y;
-    public float magnitude => (float)Math.Sqrt(sqrMagnitude);
-    public Vector2 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
-    public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
 
     public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
     public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
-    public static Vector2 operator -(Vector2 a) => new Vector2(-a.x, -a.y);
     public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
     public static Vector2 operator *(float d, Vector2 a) => new Vector2(a.x * d, a.y * d);
     public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
@@ -73,7 +56,6 @@ public struct Vector2
 
     public override bool Equals(object other) => other is Vector2 v && x == v.x && y == v.y;
     public override int GetHashCode() => HashCode.Combine(x, y);
-    public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1})", x, y); }
 }
 
 public struct Vector3
@@ -81,40 +63,25 @@ public struct Vector3
     public float x, y, z;
 
     public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-    public Vector3(float x, float y) { this.x = x; this.y = y; z = 0; }
 
     public static Vector3 zero => new Vector3(0, 0, 0);
     public static Vector3 one => new Vector3(1, 1, 1);
-    public static Vector3 up => new Vector3(0, 1, 0);
-    public static Vector3 right => new Vector3(1, 0, 0);
 
     public float sqrMagnitude => x * x + y * y + z * z;
-    public float magnitude => (float)Math.Sqrt(sqrMagnitude);
-    public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
-    public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
 
     public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
     public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
-    public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
-    public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
-    public static Vector3 operator *(float d, Vector3 a) => new Vector3(a.x * d, a.y * d, a.z * d);
-    public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
     public static bool operator ==(Vector3 a, Vector3 b) => (a - b).sqrMagnitude < 1e-10f;
     public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
 
     public override bool Equals(object other) => other is Vector3 v && x == v.x && y == v.y && z == v.z;
     public override int GetHashCode() => HashCode.Combine(x, y, z);
-    public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1})", x, y, z); }
 }
 
 public struct Quaternion
 {
-    public Vector3 eulerAngles;
-
     public static Quaternion identity => new Quaternion();
-    public static Quaternion Euler(float x, float y, float z) { return new Quaternion { eulerAngles = new Vector3(x, y, z) }; }
-    public static Quaternion Euler(Vector3 euler) { return new Quaternion { eulerAngles = euler }; }
-    public override string ToString() => "Euler" + eulerAngles;
+    public static Quaternion Euler(float x, float y, float z) => identity;
 }
 
 public struct Rect
@@ -123,23 +90,5 @@ public struct Rect
 
     public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
 
-    public float xMin => x;
-    public float xMax => x + width;
-    public float yMin => y;
-    public float yMax => y + height;
-    public bool Contains(Vector2 point) => point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-    public bool Contains(Vector3 point) => Contains(new Vector2(point.x, point.y));
-    public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height); }
-}
-
-public struct Color
-{
-    public float r, g, b, a;
-
-    public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-    public Color(float r, float g, float b) : this(r, g, b, 1f) { }
-
-    public static Color white => new Color(1, 1, 1, 1);
-    public static Color black => new Color(0, 0, 0, 1);
-    public static Color clear => new Color(0, 0, 0, 0);
+    public bool Contains(Vector2 point) => point.x >= x && point.x < x + width && point.y >= y && point.y < y + height;
 }

@@ -3,12 +3,10 @@
 // (Rigidbody2D, colliders, trigger entry), Renderer, ParticleSystem, AudioSource, enums, attributes.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
-using System.Net.Http.Headers;
 using System.Text;
 
 namespace UnityEngine;
@@ -20,7 +18,6 @@ public static class Time
     public static float time => (float)now;
     public static float deltaTime { get; internal set; }
     public static float unscaledDeltaTime { get; internal set; }
-    public static float fixedDeltaTime { get; set; } = 0.02f;
     public static float timeScale { get; set; } = 1f;
     public static float realtimeSinceStartup => (float)real;
     public static float timeSinceLevelLoad => (float)sinceLevel;
@@ -43,23 +40,17 @@ public static class Time
     {
         now = sinceLevel = 0;
         deltaTime = unscaledDeltaTime = 0;
-        fixedDeltaTime = 0.02f;
         timeScale = 1f;
         frameCount = 0;
     }
 }
 
-public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+public enum TouchPhase { Began, Moved, Ended }
 
-public enum KeyCode
-{
-    None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-    UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, Menu = 319
-}
+public enum KeyCode { Escape = 27 }
 
 public struct Touch
 {
-    public int fingerId { get; set; }
     public TouchPhase phase { get; set; }
     public Vector2 position { get; set; }
     public Vector2 deltaPosition { get; set; }
@@ -68,23 +59,20 @@ public struct Touch
 public static class Input
 {
     static Touch[] current = new Touch[0];
-    static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), pressed = new HashSet<KeyCode>();
+    static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
 
     public static int touchCount => current.Length;
     public static Touch[] touches => (Touch[])current.Clone();
     public static Touch GetTouch(int index) => current[index];
     public static bool GetKey(KeyCode key) => held.Contains(key);
-    public static bool GetKeyDown(KeyCode key) => pressed.Contains(key);
 
-    // Host side: the touches stay until set again; a key pressed here is "down" for the next frame.
+    // Host side: the touches and the keys stay as set until set again.
     public static void SetTouches(params Touch[] touches) => current = touches == null ? new Touch[0] : (Touch[])touches.Clone();
     public static void SetKey(KeyCode key, bool down)
     {
-        if (!down) held.Remove(key);
-        else if (held.Add(key)) pressed.Add(key);
+        if (down) held.Add(key); else held.Remove(key);
     }
-    internal static void EndFrame() => pressed.Clear();
-    internal static void Reset() { current = new Touch[0]; held.Clear(); pressed.Clear(); }
+    internal static void Reset() { current = new Touch[0]; held.Clear(); }
 }
 
 public static class Screen
@@ -96,14 +84,8 @@ public static class Screen
 // Orthographic only.
 public class Camera : Behaviour
 {
-    float? fixedAspect;
-    public bool orthographic { get; set; } = true;
     public float orthographicSize { get; set; } = 5f;
-    public float aspect
-    {
-        get => fixedAspect ?? (float)Screen.width / Screen.height;
-        set => fixedAspect = value;
-    }
+    public float aspect => (float)Screen.width / Screen.height;
 
     public Vector3 ViewportToWorldPoint(Vector3 position)
     {
@@ -115,7 +97,7 @@ public class Camera : Behaviour
     public static Camera main => GameObject.FindGameObjectsWithTag("MainCamera").Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null);
 }
 
-public enum LogType { Error, Assert, Warning, Log, Exception }
+public enum LogType { Error, Warning, Log, Exception }
 
 public static class Debug
 {
@@ -152,14 +134,10 @@ public static class PlayerPrefs
 
     public static string GetString(string key, string defaultValue = "") => prefs.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
     public static int GetInt(string key, int defaultValue = 0) => prefs.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
-    public static float GetFloat(string key, float defaultValue = 0f) => prefs.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
     public static void SetString(string key, string value) => prefs[key] = value;
     public static void SetInt(string key, int value) => prefs[key] = value;
-    public static void SetFloat(string key, float value) => prefs[key] = value;
     public static bool HasKey(string key) => prefs.ContainsKey(key);
-    public static void DeleteKey(string key) => prefs.Remove(key);
     public static void DeleteAll() => prefs.Clear();
-    public static void Save() { }
 }
 
 public static class Application
@@ -196,35 +174,26 @@ public static class Application
     }
 
     public static void RegisterLogCallback(LogCallback handler) => logCallback = handler;
-    public static void Quit() { }
 }
 
 // Fetches at once (the request is synchronous), through the standard proxy settings.
-public class WWW : YieldInstruction, IDisposable
+public class WWW : YieldInstruction
 {
     static HttpClient client;
     static IWebProxy clientProxy;
 
-    public string url { get; private set; }
-    public bool isDone => true;
     public string text { get; private set; } = "";
-    public byte[] bytes { get; private set; } = new byte[0];
     public string error { get; private set; }
 
-    public WWW(string url) : this(url, null) { }
-    public WWW(string url, WWWForm form)
+    public WWW(string url)
     {
-        this.url = url;
         try
         {
-            var request = new HttpRequestMessage(form == null ? HttpMethod.Get : HttpMethod.Post, url);
-            if (form != null) request.Content = form.ToContent();
-            using (var response = Client().Send(request))
+            using (var response = Client().Send(new HttpRequestMessage(HttpMethod.Get, url)))
             using (var body = new MemoryStream())
             {
                 response.Content.ReadAsStream().CopyTo(body);
-                bytes = body.ToArray();
-                text = Encoding.UTF8.GetString(bytes);
+                text = Encoding.UTF8.GetString(body.ToArray());
                 if (!response.IsSuccessStatusCode) error = (int)response.StatusCode + " " + response.ReasonPhrase;
             }
         }
@@ -243,39 +212,16 @@ public class WWW : YieldInstruction, IDisposable
         }
         return client;
     }
-
-    public void Dispose() { }
 }
 
 public class WWWForm
 {
-    readonly Dictionary<string, (string fileName, string mimeType)> files = new();
-
     // Host side: what was added, so a stand-in server can read it.
     public Dictionary<string, string> fields { get; } = new();
     public Dictionary<string, byte[]> binaryData { get; } = new();
 
     public void AddField(string fieldName, string value) => fields[fieldName] = value;
-    public void AddField(string fieldName, int i) => fields[fieldName] = i.ToString(CultureInfo.InvariantCulture);
-    public void AddBinaryData(string fieldName, byte[] contents, string fileName = null, string mimeType = null)
-    {
-        binaryData[fieldName] = contents;
-        files[fieldName] = (fileName ?? fieldName + ".dat", mimeType ?? "application/octet-stream");
-    }
-
-    internal HttpContent ToContent()
-    {
-        if (binaryData.Count == 0) return new FormUrlEncodedContent(fields);
-        var content = new MultipartFormDataContent();
-        foreach (var f in fields) content.Add(new StringContent(f.Value), f.Key);
-        foreach (var b in binaryData)
-        {
-            var part = new ByteArrayContent(b.Value);
-            part.Headers.ContentType = MediaTypeHeaderValue.Parse(files[b.Key].mimeType);
-            content.Add(part, b.Key, files[b.Key].fileName);
-        }
-        return content;
-    }
+    public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType) => binaryData[fieldName] = contents;
 }
 
 public class Rigidbody2D : Component
@@ -283,11 +229,7 @@ public class Rigidbody2D : Component
     public Vector2 velocity { get; set; }
 }
 
-public class Collider2D : Behaviour
-{
-    public bool isTrigger { get; set; }
-    public Rigidbody2D attachedRigidbody => GetComponent<Rigidbody2D>();
-}
+public class Collider2D : Behaviour { }
 
 public class CircleCollider2D : Collider2D
 {
@@ -296,7 +238,7 @@ public class CircleCollider2D : Collider2D
 
 public class BoxCollider2D : Collider2D
 {
-    public Vector2 size { get; set; } = Vector2.one;
+    public Vector2 size { get; set; } = new Vector2(1, 1);
 }
 
 // One physics step: bodies move by velocity; pairs that start to overlap get OnTriggerEnter2D.
@@ -346,7 +288,6 @@ public class Renderer : Component
 {
     public string sortingLayerName { get; set; } = "Default";
     public int sortingOrder { get; set; }
-    public bool enabled { get; set; } = true;
 }
 
 // Its renderer is the Renderer on its GameObject (Component.renderer).
@@ -355,22 +296,10 @@ public class ParticleSystem : Component { }
 public class AudioSource : Behaviour
 {
     public bool mute { get; set; }
-    public float volume { get; set; } = 1f;
-    public bool isPlaying { get; private set; }
-    public void Play() => isPlaying = true;
-    public void Stop() => isPlaying = false;
 }
 
-public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation }
+public enum ScreenOrientation { Portrait }
 
 public sealed class HideInInspector : Attribute { }
 
-public sealed class SerializeField : Attribute { }
-
 public sealed class ExecuteInEditMode : Attribute { }
-
-public sealed class RequireComponent : Attribute
-{
-    public readonly Type type;
-    public RequireComponent(Type requiredComponent) => type = requiredComponent;
-}

@@ -4,7 +4,7 @@
 using System;
 using System.Collections.Generic;
 
-public enum UpsightLogLevel { Debug, Info, Warning, Error }
+public enum UpsightLogLevel { Debug }
 
 public static class UpsightDismissType
 {
