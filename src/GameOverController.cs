@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The game-over screen: the final score, the new-high-score line and the achievement unlocked in
-/// this game.
+/// this game. The game's recording ends DELAY_GAME_OVER_SCREEN seconds after it shows.
 /// </summary>
 public class GameOverController : MonoBehaviour {
 
@@ -14,6 +14,13 @@ public class GameOverController : MonoBehaviour {
         scoreText = score.ToString ();
         highScoreText = beatHighScore ? TextStrings.GameOver.NewHighScoreText + score : null;
         this.achievement = unlockedAchievement ? achievement : null;
+        Invoke ("StopRecording", GameController.DELAY_GAME_OVER_SCREEN);
+    }
+
+    void StopRecording () {
+        if (ApplicationData.instance.canRecordVideo ()) {
+            Everyplay.StopRecording ();
+        }
     }
 
     void OnGUI () {

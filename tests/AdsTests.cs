@@ -71,18 +71,27 @@ public class AdsTests : SceneTest
     }
 
     [Fact]
-    public void UploadCompletingWhileNotRecordingShowsTheToastAndGivesTheShareBonus()
+    public void GameRecordingEndsAfterTheGameOverAndItsUploadGivesTheShareBonusUnlessRecordingAgain()
     {
-        EngineHost.Frame();
-        Everyplay.StartRecording();
-        Everyplay.StopRecording();
+        Scenes.Game game = StartGame();
+        Assert.True(game.recordingPlane.activeSelf);
+        game.controller.PlayerIsDead();
+        EngineHost.Run(1.1f);
+        Scenes.Tap(game.skipButton);
+        Assert.True(Everyplay.IsRecording());
+        EngineHost.Run(GameController.DELAY_GAME_OVER_SCREEN);
 
+        Assert.False(Everyplay.IsRecording());
+        Assert.False(game.recordingPlane.activeSelf);
+        Assert.NotNull(EveryplayState.instance.thumbnailPath);
         Everyplay.FinishUpload(1);
         EngineHost.Frame();
         Assert.Contains("Video Uploaded", GUI.shown);
         Assert.Equal(30, Coins);
 
-        Everyplay.StartRecording();
+        Scenes.Unload(game);
+        game = StartGame();
+        Assert.True(game.recordingPlane.activeSelf);
         Everyplay.FinishUpload(2);
         Assert.Equal(30, Coins);
     }
