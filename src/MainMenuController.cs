@@ -9,7 +9,7 @@ public class MainMenuController : MonoBehaviour, IFbUtil
 {
 	private float timeScaleInitial = 1f;
 
-	void Start()
+	void Awake()
 	{
 		ReadSettingsPrefabs();
 	}

@@ -55,7 +55,8 @@ public static class GUILayout
     public static void EndHorizontal() { }
     public static void BeginVertical(params GUILayoutOption[] options) { }
     public static void EndVertical() { }
-    public static Vector2 BeginScrollView(Vector2 scrollPosition, GUIStyle style) => scrollPosition;
+    // No content is laid out, so only the top and left edges hold the position.
+    public static Vector2 BeginScrollView(Vector2 scrollPosition, GUIStyle style) => new Vector2(Mathf.Max(scrollPosition.x, 0), Mathf.Max(scrollPosition.y, 0));
     public static void EndScrollView() { }
     public static void Space(float pixels) { }
     public static void FlexibleSpace() { }

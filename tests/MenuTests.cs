@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Http;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -61,11 +62,12 @@ public class MenuTests : SceneTest
         Scenes.Unload(menu);
         Object.DestroyImmediate(ApplicationData.instance.gameObject);
         Scenes.Persistent();
-        Scenes.MainMenu();
+        menu = Scenes.MainMenu();
         EngineHost.Frame();
 
         ApplicationData.UserSetting setting = ApplicationData.instance.userSetting;
         Assert.False(setting.musicOn);
+        Assert.True(menu.music.mute);
         Assert.True(setting.useJoyStick);
         Assert.Equal(3, setting.hSpeedValue);
         Assert.True(setting.autoFireMode);
@@ -83,6 +85,18 @@ public class MenuTests : SceneTest
 
         Assert.Contains("Achievements", GUI.shown);
         Assert.Contains("2  of  13", GUI.shown);
+
+        // A flick past the top of the list stops at the edge and bounces back down it.
+        FieldInfo scroll = typeof(Achievements).GetField("scrollPosition", BindingFlags.NonPublic | BindingFlags.Instance);
+        Vector2 at = new Vector2(Screen.width / 2, Screen.height / 2);
+        Input.SetTouches(new Touch { phase = TouchPhase.Moved, position = at, deltaPosition = new Vector2(0, -30) });
+        EngineHost.Frame();
+        Assert.Equal(0f, ((Vector2)scroll.GetValue(menu.achievements)).y);
+        Input.SetTouches(new Touch { phase = TouchPhase.Ended, position = at });
+        EngineHost.Frame();
+        Input.SetTouches();
+        EngineHost.Run(0.5f);
+        Assert.True(((Vector2)scroll.GetValue(menu.achievements)).y > 0);
     }
 
     [Fact]
