@@ -77,17 +77,18 @@ public class Enemy : MonoBehaviour {
         if (checkEdgeX)
         {
             float xPos = transform.position.x;
-            // Clamping onto the bound keeps an enemy that overshot from staying outside, where it
-            // would flip direction again on the next frame.
+            // Clamping onto the bound keeps an enemy that overshot from staying outside, and the
+            // speed points back inward, so another Update on the bound before the next physics
+            // step does not turn it outward again.
             if (transform.position.x >= Constants.Boundary.xMax)
             {
                 xPos = Constants.Boundary.xMax;
-                xSpeedInternal = -xSpeedInternal;
+                xSpeedInternal = -Mathf.Abs(xSpeedInternal);
             }
             if (transform.position.x <= Constants.Boundary.xMin)
             {
                 xPos = Constants.Boundary.xMin;
-                xSpeedInternal = -xSpeedInternal;
+                xSpeedInternal = Mathf.Abs(xSpeedInternal);
             }
             transform.position = new Vector2(xPos, transform.position.y);
         }

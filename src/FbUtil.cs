@@ -187,7 +187,7 @@ public class FbUtil
 		var perm = getPermissions(result);
 
 		// If the permission is granted, then its okay to post.
-		if(perm.hasFbWritePermissions)
+		if(perm != null && perm.hasFbWritePermissions)
 		{
 			PostAchievement(url, text);
 		}
@@ -199,7 +199,7 @@ public class FbUtil
 		var perm = getPermissions(result);
 		
 		// If the permission is granted, then its okay to post score.
-		if(perm.hasFbWritePermissions)
+		if(perm != null && perm.hasFbWritePermissions)
 		{
 			PostScore(score);
 		}
@@ -320,7 +320,7 @@ public class FbUtil
 		if(!FB.IsLoggedIn) {
 			// Try auto login first.
 			autoLoadInfo = true;
-			Login();
+			Login(autoLoadInfo, autoLoadScore, autoLoadLeaderBoard, autoLoadAchievements, autoLoadPermissions);
 		}else {
 			FB.API ("/" + FB.UserId + "?fields=picture,id,name,gender,first_name,last_name,username,email", HttpMethod.GET, GetPlayerInfoCallback);
 		}

@@ -386,6 +386,7 @@ public class GameController : MonoBehaviour, IFbUtil {
         enemySpawner.SetActive (false);
         // The spawner is destroyed, so nothing can bring it back in this scene. Any pending
         // ActivateEnemySpawner must not run after this point.
+        CancelInvoke ("ActivateEnemySpawner");
         GameObject.Destroy (enemySpawner);
     }
 

@@ -65,8 +65,10 @@ public class GoogleAnalytics: MonoBehaviour
 	}
 	
 	//---------------------------------------//
-	void onDestroy()
+	void OnDestroy()
 	{
+		// A copy destroyed in Awake leaves the first instance's session and log callback alone.
+		if(_instance != this) return;
 		instance.TrackSession(false);
 		Application.RegisterLogCallback(null);
 	}

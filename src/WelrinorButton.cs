@@ -37,7 +37,7 @@ public class WelrinorButton : MonoBehaviour
 	#region Monobehaviour-functions
 	void Awake()
 	{
-		initialLocalPosition = transform.position;
+		initialLocalPosition = transform.localPosition;
 	}
 
 	void OnEnable()

@@ -68,6 +68,7 @@ public sealed class GameObject : Object
 
     public void SetActive(bool value)
     {
+        if (destroyed) throw new MissingReferenceException("The object of type 'GameObject' has been destroyed but you are still trying to access it.");
         if (isActive == value) return;
         isActive = value;
         SceneState.SyncTree(this);
@@ -108,6 +109,11 @@ public sealed class GameObject : Object
     public static GameObject[] FindGameObjectsWithTag(string tag) => SceneState.LiveObjects().Where(g => g.tag == tag).ToArray();
 }
 
+public class MissingReferenceException : Exception
+{
+    public MissingReferenceException(string message) : base(message) { }
+}
+
 public class Component : Object
 {
     public GameObject gameObject { get; internal set; }
@@ -136,6 +142,11 @@ public class MonoBehaviour : Behaviour
     public void Invoke(string methodName, float time)
     {
         SceneState.invokes.Add(new SceneState.Timed { target = this, method = methodName, due = Time.now + (double)(decimal)time, seq = SceneState.seq++ });
+    }
+
+    public void CancelInvoke(string methodName)
+    {
+        SceneState.invokes.RemoveAll(p => ReferenceEquals(p.target, this) && p.method == methodName);
     }
 
     public Coroutine StartCoroutine(IEnumerator routine)

@@ -13,14 +13,13 @@ namespace UnityEngine;
 
 public static class Time
 {
-    internal static double now, real, sinceLevel;
+    internal static double now, real;
 
     public static float time => (float)now;
     public static float deltaTime { get; internal set; }
     public static float unscaledDeltaTime { get; internal set; }
     public static float timeScale { get; set; } = 1f;
     public static float realtimeSinceStartup => (float)real;
-    public static float timeSinceLevelLoad => (float)sinceLevel;
     public static int frameCount { get; internal set; }
 
     internal static void Advance(double dt)
@@ -31,14 +30,13 @@ public static class Time
         double scaled = dt * (double)(decimal)timeScale;
         deltaTime = (float)scaled;
         now += scaled;
-        sinceLevel += scaled;
     }
 
     // Real time since startup goes on across resets, as in one process, so a real-time stamp that
     // a static keeps from an earlier run (EscapeButtonCheck's back-key gap) is never far ahead.
     internal static void Reset()
     {
-        now = sinceLevel = 0;
+        now = 0;
         deltaTime = unscaledDeltaTime = 0;
         timeScale = 1f;
         frameCount = 0;

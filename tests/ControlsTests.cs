@@ -35,6 +35,34 @@ public class ControlsTests : SceneTest
 
         Scenes.Tap(game.pauseButton);
         Assert.Equal(1, PausesSent());
+
+        // The lockout runs on real time, so it has passed after a second in the pause.
+        EngineHost.Run(1f);
+        Scenes.Tap(game.playButton);
+        Scenes.Tap(game.pauseButton);
+        Assert.Equal(2, PausesSent());
+    }
+
+    [Fact]
+    public void ButtonWithALockedAspectRatioKeepsItsPlaceUnderAnOffsetPlane()
+    {
+        GameObject plane = new GameObject("Plane");
+        plane.transform.position = new Vector3(0.2f, 0.1f, 0);
+        GameObject gameObject = new GameObject("Button");
+        gameObject.transform.parent = plane.transform;
+        gameObject.transform.position = new Vector3(0.5f, 0.5f, 0);
+        gameObject.transform.localScale = new Vector3(0.2f, 0.08f, 1);
+        // Set up while inactive, as a scene load gives the fields before Awake.
+        gameObject.SetActive(false);
+        WelrinorButton button = gameObject.AddComponent<WelrinorButton>();
+        button.myGuiTexture = gameObject.AddComponent<GUITexture>();
+        button.lockAspectRatio = true;
+        button.widthToHeight = 2;
+        gameObject.SetActive(true);
+
+        Assert.Equal(0.5f, gameObject.transform.position.x, 4);
+        Assert.Equal(0.5f, gameObject.transform.position.y, 4);
+        Assert.Equal(0.08f * 1920 * 2 / 1080, gameObject.transform.localScale.x, 4);
     }
 
     [Fact]

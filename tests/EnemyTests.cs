@@ -135,6 +135,11 @@ public class EnemyTests : SceneTest
             {
                 Assert.Equal(-xSpeed, dragon.getXSpeed());
                 turns.Add(x);
+                // A paused frame runs Update with no physics step: the turn holds.
+                Time.timeScale = 0;
+                EngineHost.Frame();
+                Time.timeScale = 1;
+                Assert.Equal(-xSpeed, dragon.getXSpeed());
             }
         }
         Assert.Contains(Constants.Boundary.xMin, turns);

@@ -99,6 +99,9 @@ public class GameTests : SceneTest
         Die(game);
         Assert.True(game.gameOverPlane.activeSelf);
         Assert.False(game.continuePlane.activeSelf);
+        // The last revive's spawner restart was still due when the game ended.
+        EngineHost.Run(0.5f);
+        Assert.DoesNotContain(GoogleAnalytics.instance.hits, hit => hit.Contains("exception"));
     }
 
     [Fact]

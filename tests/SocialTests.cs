@@ -214,8 +214,10 @@ public class SocialTests : SceneTest
         fbUtil.GetFriendsScoreBoard();
         fbUtil.GetAchievements();
         fbUtil.GetPermissions();
+        fbUtil.GetPlayerInfo();
         EngineHost.Run(0.1f);
 
+        Assert.Equal("Alex", controller.player.firstName);
         Assert.Equal(700, controller.score.score);
         Assert.Single(controller.leaderboard);
         Assert.NotNull(controller.achievements);
