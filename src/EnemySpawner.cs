@@ -18,7 +18,7 @@ public class EnemySpawner : MonoBehaviour {
     private const int numEnemyPerWaveInitial = 5;
     private float spawnDelay;
     private int numEnemyPerWave;
-    private const float spawnDelayInitial = (float)0.45f;
+    private const float spawnDelayInitial = 0.45f;
     private int minNumEnemyPerWave = 10;
     private int maxNumEnemyPerWave = 20;
     private int numEnemyPercentIncrease = 5;

@@ -301,12 +301,10 @@ public class FbUtil
 		if(permissionsArray.Count > 0) {
 			JSONClass permissionsClass = permissionsArray[0].AsObject;
 
-			Permissions permission = new Permissions(
+			return new Permissions(
 				permissionsClass["email"].AsInt ==1,
 				permissionsClass["publish_actions"].AsInt ==1
 			);
-
-			return permission;
 		}
 		
 		return null;
@@ -427,7 +425,7 @@ public class FbUtil
 		if(null !=result)
 		{
 			Debug.Log(result.Text);
-			JSONClass response = SimpleJSON.JSON.Parse(result.Text).AsObject;
+			JSONClass response = JSON.Parse(result.Text).AsObject;
 			
 			if(null != response["cancelled"])
 			{

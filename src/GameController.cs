@@ -113,7 +113,7 @@ public class GameController : MonoBehaviour, IFbUtil {
 
     void IFbUtil.PostScoreSuccess (bool success, int errorCode) {
         if (success) {
-            appData.topScore = (ObscuredLong)score.GetScore ();
+            appData.topScore = score.GetScore ();
         }
         // The exclusive-or is true when the cached write permission disagrees with the outcome,
         // for example a failed post while permission is believed granted. The cached permissions
@@ -199,7 +199,7 @@ public class GameController : MonoBehaviour, IFbUtil {
         AndroidFullScreen.HideSystemUI ();
         // The extra life is re-armed at the start of every session, so it can be used once per
         // game.
-        ApplicationData.instance.PlayerExtraLifeRemaining = (ObscuredBool)true;
+        ApplicationData.instance.PlayerExtraLifeRemaining = true;
         if (ApplicationData.instance.InventoryHasExtraLife) {
             Toast.instance.Show (TextStrings.Billing.ExtralifeForever + " : " + TextStrings.Dialogs.Yes, true, 2f);
         }
@@ -276,7 +276,7 @@ public class GameController : MonoBehaviour, IFbUtil {
             // PlayAlive is invoked by name, so renaming that method silently breaks the revive.
             Invoke ("PlayAlive", 0.8f);
             Toast.instance.Show (TextStrings.Billing.Using + " " + TextStrings.Billing.ExtralifeForever, true, 2f);
-            ApplicationData.instance.PlayerExtraLifeRemaining = (ObscuredBool)false;
+            ApplicationData.instance.PlayerExtraLifeRemaining = false;
         } else {
             Invoke ("EnableContinuePlane", 1f);
 
@@ -360,7 +360,7 @@ public class GameController : MonoBehaviour, IFbUtil {
         bool unlockedAchievementThisGame = false;
         // Compared against the stored top score before PostHighScore runs, because while offline
         // PostHighScore overwrites topScore.
-        if (score.GetScore () > (long)ApplicationData.instance.topScore) {
+        if (score.GetScore () > ApplicationData.instance.topScore) {
             beatHighScore = true;
             PostHighScore ();
         }
@@ -456,7 +456,7 @@ public class GameController : MonoBehaviour, IFbUtil {
         if (FB.IsLoggedIn) {
             // When logged in, topScore is not changed here. It is updated only in PostScoreSuccess
             // once the post succeeds.
-            CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt ("LOCAL_TOPSCORE_KEY", score.GetScore ());
+            ObscuredPrefs.SetInt ("LOCAL_TOPSCORE_KEY", score.GetScore ());
 
             if (!appData.hasWritePermissions) {
                 fbUtil.LoginAndPostScore ("publish_actions", score.GetScore ());
@@ -464,8 +464,8 @@ public class GameController : MonoBehaviour, IFbUtil {
                 fbUtil.PostScore (score.GetScore ());
             }
         } else {
-            ApplicationData.instance.topScore = (ObscuredLong)score.GetScore ();
-            CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt ("LOCAL_TOPSCORE_KEY", score.GetScore ());
+            ApplicationData.instance.topScore = score.GetScore ();
+            ObscuredPrefs.SetInt ("LOCAL_TOPSCORE_KEY", score.GetScore ());
         }
     }
 

@@ -141,8 +141,7 @@ public class Setting : LayoverPlane {
 	/// Shows the same cut-toward-zero whole number that gets saved, e.g. 4.7 shows as "4".
 	/// </summary>
 	private string getString(float fnum) {
-		int num = (int) fnum;
-		return num.ToString();
+		return ((int) fnum).ToString();
 	}
 
 

@@ -37,14 +37,13 @@ public class UnityAdsState : MonoBehaviour {
 
 	public void ShowVideo()
 	{
-		string zone = location;
 		string rewardItemKey = "";
 		Dictionary<string, string> options = new Dictionary<string, string>();
 		// Options are passed as strings, so flags are written as "true".
 		options.Add("openAnimated", "true");
 		options.Add("noOfferScreen", "true");
 		options.Add("useDeviceOrientationForVideo", "true");
-		UnityAds.show(zone,rewardItemKey,options);
+		UnityAds.show(location,rewardItemKey,options);
 	}
 
 	void Initialize(){
