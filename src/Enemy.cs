@@ -28,7 +28,7 @@ public class Enemy : MonoBehaviour {
         this.waveNumber = waveNumber;
     }
 
-    public int getWaveNumeber() {
+    public int getWaveNumber() {
         return waveNumber;
     }
 

@@ -28,8 +28,8 @@ public class EnemyDragon : Enemy {
     void IncreaseDifficulty() {
         // Each wave adds 1 percent per wave on x and 7 percent per wave on y, passed through
         // AddPercent.
-        xSpeed = Utility.AddPercent (getWaveNumeber() * waveSpeedPercentX, xSpeed);
-        ySpeed = Utility.AddPercent (getWaveNumeber() * waveSpeedPercentY, ySpeed);
+        xSpeed = Utility.AddPercent (getWaveNumber() * waveSpeedPercentX, xSpeed);
+        ySpeed = Utility.AddPercent (getWaveNumber() * waveSpeedPercentY, ySpeed);
     }
 
     public override void KilledByRocket() {

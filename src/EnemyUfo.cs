@@ -20,7 +20,7 @@ public class EnemyUfo : Enemy {
     }
 
     void IncreaseDifficulty() {
-        xSpeed = Utility.AddPercent(getWaveNumeber() * waveSpeedPercentX, xSpeed);
-        ySpeed = Utility.AddPercent (getWaveNumeber() * waveSpeedPercentY, ySpeed);
+        xSpeed = Utility.AddPercent(getWaveNumber() * waveSpeedPercentX, xSpeed);
+        ySpeed = Utility.AddPercent (getWaveNumber() * waveSpeedPercentY, ySpeed);
     }
 }

@@ -608,12 +608,12 @@ public class FbUtil
 		gameController.PlayerAchievementsSuccess(GetAchievements(result.Text));
 	}
 
-	List<AchievementInfo> GetAchievements(string achievementReponse)
+	List<AchievementInfo> GetAchievements(string achievementResponse)
 	{
 		List<AchievementInfo> achievementList = new List<AchievementInfo>();
 		try
 		{
-			JSONArray achievements = JSON.Parse(achievementReponse)["data"].AsArray;
+			JSONArray achievements = JSON.Parse(achievementResponse)["data"].AsArray;
 			for (int i = 0; i < achievements.Count; i++)
 			{
 				JSONClass thisAchievement = achievements[i].AsObject;

@@ -11,14 +11,14 @@ public class MainMenuController : MonoBehaviour, IFbUtil
 
 	void Awake()
 	{
-		ReadSettingsPrefabs();
+		ReadSettingsPrefs();
 	}
 
 	/// <summary>
 	/// Reads back the SETTING_* keys the Setting overlay writes; the booleans are stored as "True" or
 	/// "False". A key never written leaves its setting as it is.
 	/// </summary>
-	public void ReadSettingsPrefabs()
+	public void ReadSettingsPrefs()
 	{
 		ApplicationData.UserSetting userSetting = ApplicationData.instance.userSetting;
 		userSetting.hSpeedValue = PlayerPrefs.GetInt("SETTING_HSPEED", userSetting.hSpeedValue);

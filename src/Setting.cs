@@ -115,7 +115,7 @@ public class Setting : LayoverPlane {
 			PlayerPrefs.SetString("SETTING_AUTOFIRE", autoFireMode.ToString());
 		}
 		if (save) {
-			mainMenu.ReadSettingsPrefabs();
+			mainMenu.ReadSettingsPrefs();
 		}
 			
 	}
